@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Inventory.MaterialsManagement
+{
+	/// <summary>
+	///		Summary description for CreatePickList.
+	/// </summary>
+	public class CreatePickList : Welririx.UI.Web.Controls.Page
+	{
+        #region Web Form Designer generated code
+        /// <summary>
+        /// Empty host page; all of its behaviour comes from the base Page and the markup.
+        /// </summary>
+        protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
+
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+        }
+        
+        override protected void OnInit(EventArgs e)
+        {
+            //
+            // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+            //
+            InitializeComponent();
+            // InitializeComponent is called before base.OnInit so the Load handler is attached
+            // first.
+            base.OnInit(e);
+        }
+		
+        
+        		
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {    
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+
+namespace Welririx.Inventory.MaterialsRequisition
+{
+	/// <summary>
+	///		Summary description for MaterialsManagerInfoviewer_PickLists.
+	/// </summary>
+	public class MaterialsManagerInfoviewer_PickLists : System.Web.UI.UserControl
+	{
+		protected Welririx.UI.Web.Controls.Grid gAssetPopup;
+		protected Welririx.UI.Web.Controls.UserControlContainer AddressUCC1;
+		protected Welririx.UI.Web.Controls.EditBox ebDescription;
+		protected Welririx.UI.Web.Controls.AssetControl acAssocAsset;
+		protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
+		protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
+		protected Welririx.UI.Web.Controls.EditBox ebUnitType;
+		protected Welririx.UI.Web.Controls.SearchGridLayout AssetPopup;
+
+		#region Web Form Designer generated code
+
+		/// <summary>
+		/// Designer wiring runs before base.OnInit so the Load handler is attached before the
+		/// framework raises any later lifecycle event.
+		/// </summary>
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	
+		/// <summary>
+		/// Load handler is empty; the control only declares the fields that bind to its markup.
+		/// </summary>
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+	}
+}
