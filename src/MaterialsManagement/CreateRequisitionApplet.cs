@@ -1,19 +1,15 @@
 using System;
 using Welririx.Core;
-using Welririx.Core.Client;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Lexicon;
 using Welririx.Core.ServerApplication;
 
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Configuration;
-using Welririx.UI.Web.DataAccess;
 using Welririx.Resources;
 using Welririx.Inventory;
 using Welririx.Inventory.Setup;
 using Welririx.WorkManagement;
-using Welririx.PermitManagement;
 using Welririx.CRM;
 using Welririx.UI.Web.Events;
 

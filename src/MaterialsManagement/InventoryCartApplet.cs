@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.Logging;
-using Welririx.Core.UIManager.Controls.Messages;
 using Welririx.Core.Utils;
 using Welririx.Inventory;
-using Welririx.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Core.Localization;
 
 namespace Welririx.Inventory.MaterialsManagement
 {

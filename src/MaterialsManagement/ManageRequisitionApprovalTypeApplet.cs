@@ -3,12 +3,9 @@ using System.Web;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
-using Welririx.Core.Client;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Lexicon;
 using Welririx.Core.ServerApplication;
-using Welririx.ExtraMethods;
 
 namespace Welririx.Inventory.MaterialsManagement
 {

@@ -1,6 +1,5 @@
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.Exceptions;
 using Welririx.Inventory;
 using Welririx.Inventory.MaterialsManagement;
 using Welririx.Resources;
@@ -9,14 +8,7 @@ using Welririx.UI.Web.Events;
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
-using Welririx.Employee.Timesheet;
-using Welririx.Revenue.Utilities;
-using Welririx.Client;
-using Welririx.Client.Utilities;
-using Welririx.Client.Business;
 using Welririx.UI.Web.Controls;
-using Welririx.Work;
-using Welririx.Core.Status;
 namespace Welririx.Inventory.MaterialsManagement
 {
 	#region Code Begin 

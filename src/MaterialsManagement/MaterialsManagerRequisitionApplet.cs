@@ -4,7 +4,6 @@ using Welririx.Core.Business;
 using Welririx.Core.AccessControl;
 
 using Welririx.UI.Web;
-using Welririx.UI.Web.Actions;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Inventory;

@@ -1,5 +1,4 @@
 using Welririx.Core;
-using Welririx.Core.Exceptions;
 using Welririx.Inventory;
 using Welririx.Inventory.MaterialsManagement;
 using Welririx.Resources;
@@ -7,12 +6,6 @@ using Welririx.UI;
 using Welririx.UI.Web.Events;
 using System;
 using System.Web.UI.WebControls;
-using Welririx.Employee.Timesheet;
-using Welririx.Revenue.Utilities;
-using Welririx.Client;
-using Welririx.Client.Business;
-using Welririx.Work;
-using Welririx.Core.Status;
 
 namespace Welririx.Inventory.MaterialsRequisition
 {

@@ -1,0 +1,10 @@
+namespace Welririx.Inventory.MaterialsManagement
+{
+	public enum RequisitionItemType
+	{
+		Undefined,
+		CatalogedPart,
+		NonCatalogedPart,
+		Service
+	}
+}
