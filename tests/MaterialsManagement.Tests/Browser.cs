@@ -46,7 +46,7 @@ namespace MaterialsManagement.Tests
         public int Status { get; private set; }
 
         /// <summary>The page's text without tags.</summary>
-        public string Text => HttpUtility.HtmlDecode(Regex.Replace(Html, "<[^>]*>", " "));
+        public string Text => HttpUtility.HtmlDecode(Regex.Replace(Regex.Replace(Html, "<script.*?</script>", "", RegexOptions.Singleline), "<[^>]*>", " "));
 
         public Browser Get(string url) => Send("GET", url, new byte[0]);
 
