@@ -76,7 +76,9 @@ namespace Welririx.Core.Data
                 case null: return null;
                 case DBNull _: return null;
                 case string s: return s;
-                case DateTime d: return d == NullDefault.DateTimeDefault ? null : d.ToString("s", CultureInfo.InvariantCulture);
+                // Fractions of a second are kept (and dropped when zero), so changes made within one second
+                // still sort in the order they were made.
+                case DateTime d: return d == NullDefault.DateTimeDefault ? null : d.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture);
                 case bool b: return b ? "true" : "false";
                 case char c: return c.ToString();
                 case Enum e:
