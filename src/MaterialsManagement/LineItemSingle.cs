@@ -92,6 +92,7 @@ namespace Welririx.Inventory.MaterialsManagement
 				ApprovalLevel = (IReqApprovalLevel)levels[0];
 				return result + ChangeStatus(RequisitionStatus.Submitted);
 			}
+			ApprovalLevel = ComponentFactory.Create<IReqApprovalLevel>();
 			return result + ChangeStatus(RequisitionStatus.Approved);
 		}
 

@@ -89,7 +89,9 @@ namespace MaterialsManagement.Tests
             };
             foreach (var c in cases)
             {
-                var line = new LineItemSingle { Requisition = Req(3), Status = S.Pending, RequestType = c.Type, Quantity = c.Quantity, EstimatedUnitPrice = c.Price };
+                // Each line starts with a level from an earlier submit, which a line with no level drops.
+                var line = new LineItemSingle { Requisition = Req(3), Status = S.Pending, RequestType = c.Type, Quantity = c.Quantity, EstimatedUnitPrice = c.Price,
+                    ApprovalLevel = new ReqApprovalLevel { Name = "Purchase 1" } };
                 line.Add();
                 Assert.True(line.SubmitLineItem().IsSuccess);
                 var saved = Line(line.Key);
