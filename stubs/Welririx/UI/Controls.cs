@@ -99,6 +99,8 @@ namespace Welririx.UI.Web.Controls
         protected override void Render(HtmlTextWriter writer)
         {
             if (!string.IsNullOrEmpty(ChangeRule)) Attributes["onchange"] = "wx('" + ID + "|" + ChangeRule + "||')";
+            // Mono renders a disabled list without the disabled attribute, so the browser would post it.
+            if (!IsEnabled) Attributes["disabled"] = "disabled";
             base.Render(writer);
             writer.Write(Html.Message(ValidationMessage));
         }
