@@ -46,12 +46,12 @@ namespace Welririx.Core.ServerApplication
 
 namespace Welririx.Core.Configuration
 {
-    /// <summary>Display text of an enumeration's members: the member's name.</summary>
+    /// <summary>Display text of an enumeration's members: the member's name (empty for a value that is none).</summary>
     public class EnumerationUtil
     {
         readonly Type type;
         public EnumerationUtil(Type type) { this.type = type; }
-        public string GetDisplayText(object value) => value == null ? "" : Enum.GetName(type, value) ?? value.ToString();
+        public string GetDisplayText(object value) => value == null ? "" : Enum.GetName(type, value) ?? "";
     }
 
     /// <summary>The application object as code that imports this namespace reaches it.</summary>
