@@ -186,7 +186,8 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Fills bound controls and grids under root from the applet's components; on a
-        /// page's first showing, also runs the first tab of each tab strip that shows none.</summary>
+        /// page's first showing, also runs the first tab of each tab strip that shows none, and
+        /// leaves the page's bound grids to be read when it renders, after the applet's InitialLoad.</summary>
         internal Result FillBound(Control root, bool firstShowing)
         {
             Result r = Result.Success;
@@ -195,7 +196,7 @@ namespace Welririx.UI.Web.Controls
             foreach (var g in All<Grid>(root).ToList())
             {
                 g.State.Applet = Applet;
-                if (g.DataSource != null) r += g.State.Refresh(true);
+                if (g.DataSource != null && !firstShowing) r += g.State.Refresh(true);
             }
             if (firstShowing)
                 foreach (var strip in All<TabStrip>(root).Where(s => s.ActiveTab == null && s.Tabs.Count > 0).ToList())
