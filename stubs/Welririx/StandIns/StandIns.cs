@@ -145,7 +145,20 @@ namespace Welririx.Inventory.PickLists
         protected override object[] Chosen(UI.Web.Controls.GridState g) => new[] { Cell(g, "PickListKey") };
     }
 
-    public class PickListInfoViewerApplet : UI.Web.StandInViewer { public PickListInfoViewerApplet() : base("PickList", "PickListKey") { } }
+    public class PickListInfoViewerApplet : UI.Web.StandInViewer
+    {
+        public PickListInfoViewerApplet() : base("PickList", "PickListKey") { }
+
+        /// <summary>The pick list's fields, then a row per item: stock item, quantity needed and requisition line.</summary>
+        protected override DataTable Rows()
+        {
+            DataTable t = base.Rows();
+            foreach (DataRow r in TableRows("PickListItem", "PickListItemKey").Where(r => Database.Cell(r, "PickList") == Converter.CastToString(Args.FirstOrDefault())))
+                t.Rows.Add("Item", "StockInformation " + Database.Cell(r, "StockInformation") + ", QuantityNeeded " + Database.Cell(r, "QuantityNeeded")
+                    + ", RequisitionLineItem " + Database.Cell(r, "RequisitionLineItem"));
+            return t;
+        }
+    }
 }
 
 namespace Welririx.Inventory.VendorPartCatalog
