@@ -259,8 +259,8 @@ namespace Welririx.UI.Web.Controls
     /// <summary>HTML pieces shared by the page and its controls.</summary>
     internal static class Html
     {
-        /// <summary>Text of a bound value: ISO dates, plain numbers, enum names; zero ints and blank
-        /// dates show empty.</summary>
+        /// <summary>Text of a bound value: ISO dates, plain numbers, enum display text; zero ints and
+        /// blank dates show empty.</summary>
         public static string Display(object value)
         {
             switch (value)
@@ -272,6 +272,7 @@ namespace Welririx.UI.Web.Controls
                 case double f: return f.ToString("0.####", CultureInfo.InvariantCulture);
                 case decimal m: return m.ToString("0.####", CultureInfo.InvariantCulture);
                 case IComponent c: return c.Key.ToString(CultureInfo.InvariantCulture);
+                case Enum e: return new Core.Configuration.EnumerationUtil(e.GetType()).GetDisplayText(e);
                 default: return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
         }
