@@ -10,15 +10,15 @@ namespace MaterialsManagement.Tests
         public void CartTakesTickedRowsShowsThemAndKeepsWhatIsLeftAfterRemoving()
         {
             var page = Mm.Screen().Search("MAIN").Tick("gInventory", 0).Tick("gInventory", 2).Tick("gInventory", 3).Press("Add to Cart");
-            Assert.Equal("3", Mm.Label(page, "lblCount"));
+            Assert.Equal("3", page.Label("lblCount"));
             page = page.Press("View Cart");
-            Assert.Equal(new[] { "BOLT-10", "PIPE-2", "VALVE-2" }, Mm.Column(page, "gInventory", 2));
+            Assert.Equal(new[] { "BOLT-10", "PIPE-2", "VALVE-2" }, page.Column("gInventory", 2));
             page = page.Tick("gInventory", 1).Press("Remove");
-            Assert.Equal(new[] { "BOLT-10", "VALVE-2" }, Mm.Column(page, "gInventory", 2));
+            Assert.Equal(new[] { "BOLT-10", "VALVE-2" }, page.Column("gInventory", 2));
             page = page.Press("Save");
-            Assert.Equal("2", Mm.Label(page, "lblCount"));
+            Assert.Equal("2", page.Label("lblCount"));
             page = page.Tick("gInventory", 5).Press("Issue").Shows("MaterialsManagerIssueApplet", "[2, 5, 10]; MAIN;").Press("Close");
-            Assert.Equal("0", Mm.Label(page.Press("Clear Cart"), "lblCount"));
+            Assert.Equal("0", page.Press("Clear Cart").Label("lblCount"));
         }
 
         [Fact]
@@ -64,11 +64,12 @@ namespace MaterialsManagement.Tests
                 .Click("ebServiceRequest|OnPopupServiceRequest||").Press("Open", 1);
             Assert.Equal(new[] { "1002", "501", "7002" }, new[] { "ebWorkOrderNum", "ebGroupProjectNum", "ebServiceRequest" }.Select(page.Value));
             page = page.Press("Save");
-            Assert.Equal("8", Mm.Label(page, "lblRequisition"));
-            Assert.EndsWith("/RequisitionInfoviewer.aspx", page.Target("Open"));
+            Assert.Equal("8", page.Label("lblRequisition"));
+            Assert.Equal("8", page.Press("Open").Label("lblRequisition"));
+            page = page.Press("Close");
             page = page.Open("LookupRequisitionApplet").Set("ebWorkOrderNum", "1002").Set("ebGroupProjectNumber", "501").Set("ebServiceRequest", "7002")
                 .Set("ebStockArea", "MAIN").Press("Search");
-            Assert.Equal(new[] { "8" }, Mm.Column(page, "gResults", 1));
+            Assert.Equal(new[] { "8" }, page.Column("gResults", 1));
         }
 
         [Fact]
@@ -78,7 +79,7 @@ namespace MaterialsManagement.Tests
             Assert.Equal(new[] { "2 1 BOLT-10", "3 1 PIPE-2" }, page.Rows("gPickList").Select(r => r[0] + " " + r[1] + " " + r[2]));
             // What the cell's change posts: the edited pick quantity and the row edit rule.
             page = page.Post(page.Url, "gPickList%24c%240%24gcPickQty=7&__do=gPickList%7COnRowEdit%7C0%7C").Set("ebDescription", "Pump bolts").Press("Create");
-            Assert.Equal("7", Mm.Label(page, "lblPickListID"));
+            Assert.Equal("7", page.Label("lblPickListID"));
             page = page.Press("Open").Shows("PickListInfoViewerApplet", "7");
             Assert.Equal(new[] { "Pump bolts", "2", "StockInformation 2, QuantityNeeded 7, RequisitionLineItem 2", "StockInformation 4, QuantityNeeded 0, RequisitionLineItem 4" },
                 page.Rows("gRows").Where(r => r[0] == "Description" || r[0] == "CreatedBy" || r[0] == "Item").Select(r => r[1]));

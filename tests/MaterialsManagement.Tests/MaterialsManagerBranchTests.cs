@@ -21,9 +21,9 @@ namespace MaterialsManagement.Tests
         {
             var page = Mm.Screen().Search("MAIN").Tick("gInventory", 0).Tick("gInventory", 1).Press("Add to Cart");
             page = page.Tick("gInventory", 1).Tick("gInventory", 2).Press("Add to Cart");
-            Assert.Equal("3", Mm.Label(page, "lblCount"));
+            Assert.Equal("3", page.Label("lblCount"));
             page = page.Press("View Cart").Tick("gInventory", 0).Tick("gInventory", 1).Tick("gInventory", 2).Press("Remove").Press("Save");
-            Assert.Equal("0", Mm.Label(page, "lblCount"));
+            Assert.Equal("0", page.Label("lblCount"));
             // An empty cart has nothing to show, and nothing to act on without ticked rows.
             Assert.EndsWith("MaterialsManagerInfoviewer.aspx", page.Press("View Cart").Press("Reserve").Url);
         }
@@ -36,9 +36,9 @@ namespace MaterialsManagement.Tests
             page = page.Search("NORTH");
             Assert.Contains("There are items in your cart for another stock area.", page.Text);
             page = page.Press("No");
-            Assert.Equal(new[] { "main", "1", "6" }, new[] { page.Value("ebStockArea"), Mm.Label(page, "lblCount"), page.Rows("gInventory").Count.ToString() });
+            Assert.Equal(new[] { "main", "1", "6" }, new[] { page.Value("ebStockArea"), page.Label("lblCount"), page.Rows("gInventory").Count.ToString() });
             page = page.Search("NORTH").Press("Yes");
-            Assert.Equal(new[] { "NORTH", "0", "2" }, new[] { page.Value("ebStockArea"), Mm.Label(page, "lblCount"), page.Rows("gInventory").Count.ToString() });
+            Assert.Equal(new[] { "NORTH", "0", "2" }, new[] { page.Value("ebStockArea"), page.Label("lblCount"), page.Rows("gInventory").Count.ToString() });
         }
 
         [Fact]

@@ -21,25 +21,12 @@ namespace MaterialsManagement.Tests
         public static string[] Lines(Browser page, string grid, bool status = false) =>
             page.Rows(grid).Select(r => r[1] + "/" + r[2] + (status ? " " + r[3] + " " + r[4] : "")).ToArray();
 
-        /// <summary>Text of a label (a span) on the page.</summary>
-        public static string Label(Browser page, string id) => Regex.Match(page.Html, "id=\"(\\w+_)?" + id + "\"[^>]*>([^<]*)<").Groups[2].Value;
-
-        public static string[] Column(Browser page, string grid, int cell) => page.Rows(grid).Select(r => r[cell]).ToArray();
-
         /// <summary>A stand-in screen of another module shows, opened with these values first.</summary>
         public static Browser Shows(this Browser page, string applet, string openedWith)
         {
             Assert.Contains("<h2>" + applet + "</h2>", page.Html);
             Assert.Contains("Opened with: " + openedWith, page.Text);
             return page;
-        }
-
-        /// <summary>The page a button leads to. The requisition viewer's page is another part of the
-        /// project, so where it goes is what is checked, not whether it is there yet.</summary>
-        public static string Target(this Browser page, string button, int nth = 0)
-        {
-            try { page.Press(button, nth); } catch (Xunit.Sdk.XunitException) { }
-            return page.Url;
         }
     }
 
@@ -71,7 +58,7 @@ namespace MaterialsManagement.Tests
         public void InventorySearchFiltersTheStockAreaByEachCriterion()
         {
             var page = Mm.Screen().Search("MAIN");
-            Assert.Equal(new[] { "BOLT-10", "NUT-10", "PIPE-2", "VALVE-2", "BOLT-10", "PAINT-W" }, Mm.Column(page, "gInventory", 1));
+            Assert.Equal(new[] { "BOLT-10", "NUT-10", "PIPE-2", "VALVE-2", "BOLT-10", "PAINT-W" }, page.Column("gInventory", 1));
             page = page.Set("ebPartNumber", "%-10").Set("ebClass", "hardware").Set("ebSubClass", "FASTENER")
                 .Set("ebDescription", "hex%").Set("ebStockLocation", "A-01").Press("Search");
             Assert.Equal(new[] { "BOLT-10 A-01", "NUT-10 A-01" }, page.Rows("gInventory").Select(r => r[1] + " " + r[3]));
@@ -109,11 +96,11 @@ namespace MaterialsManagement.Tests
             Assert.Equal(new[] { "2 Work Order 1001 Generated", "3 Activity PM-PUMP Generated", "4 Requisition 3 Generated", "5   Picked" },
                 page.Rows("gPickLists").Select(r => r[0] + " " + r[2] + " " + r[3] + " " + r[4]));
             page = page.Set("ebDescription4", "pump%").Set("ebWorkOrder", "1001").Press("Search");
-            Assert.Equal(new[] { "2" }, Mm.Column(page, "gPickLists", 0));
+            Assert.Equal(new[] { "2" }, page.Column("gPickLists", 0));
             page = page.Press("Clear").Set("ebStockArea", "MAIN").Set("ebRequisition4", "3").Press("Search");
-            Assert.Equal(new[] { "4" }, Mm.Column(page, "gPickLists", 0));
+            Assert.Equal(new[] { "4" }, page.Column("gPickLists", 0));
             page = page.Set("ebRequisition4", "").Set("ebPickList", "5").Press("Search");
-            Assert.Equal(new[] { "5" }, Mm.Column(page, "gPickLists", 0));
+            Assert.Equal(new[] { "5" }, page.Column("gPickLists", 0));
         }
 
         [Fact]
@@ -136,12 +123,12 @@ namespace MaterialsManagement.Tests
             page = page.Press("1001").Shows("WorkOrderInfoviewerApplet", "1001").Press("Close");
             page = page.Press("PM-PUMP").Shows("ActivityInfoviewerApplet", "2").Press("Close");
             // Pick list 3's number comes before pick list 4's source, requisition 3.
-            Assert.EndsWith("/RequisitionInfoviewer.aspx", page.Target("3", 1));
+            Assert.Equal("3", page.Press("3", 1).Label("lblRequisition"));
 
             page = Mm.Screen().Search("MAIN", "Fulfillment").Click("gFulfillment|OpenLineItemSingle|1|3");
             Assert.Equal(new[] { "AddLineItem.aspx", "NUT-10" }, new[] { page.Url.Split('/').Last(), page.Value("ebPartNumber") });
             page = page.Press("Close");
-            Assert.EndsWith("/RequisitionInfoviewer.aspx", page.Target("6"));
+            Assert.Equal("6", page.Press("6").Label("lblRequisition"));
         }
 
         [Fact]
