@@ -40,7 +40,6 @@ namespace MaterialsManagement.Tests
         readonly List<KeyValuePair<string, string>> extra = new List<KeyValuePair<string, string>>();
 
         public Browser(Host host) { this.host = host; }
-        public Browser NewSession() => new Browser(host);
         public string Url { get; private set; }
         public string Html { get; private set; }
         public int Status { get; private set; }

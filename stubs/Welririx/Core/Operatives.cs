@@ -13,8 +13,7 @@ namespace Welririx.Core.Data
 {
     public enum ComparisonOperator
     {
-        Equal, Equals, EqualsTo, NotEquals, Greater, GreaterThan, GreaterThanEqual, Less, LessThan,
-        LessThanEqual, LessOrEqual, Like, In
+        Equal, Equals, EqualsTo, NotEquals, Greater, GreaterThanEqual, LessThanEqual, LessOrEqual, Like, In
     }
 
     public enum OrderByDirection { Ascending, Descending }
@@ -66,11 +65,8 @@ namespace Welririx.Core.Data
                     string pattern = "^" + Regex.Escape(Converter.CastToString(Value)).Replace("%", ".*").Replace("_", ".") + "$";
                     return Regex.IsMatch(Text(cell, propType), pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 case ComparisonOperator.NotEquals: return Compare(cell, propType, Value) != 0;
-                case ComparisonOperator.Greater:
-                case ComparisonOperator.GreaterThan: return Compare(cell, propType, Value) > 0;
+                case ComparisonOperator.Greater: return Compare(cell, propType, Value) > 0;
                 case ComparisonOperator.GreaterThanEqual: return Compare(cell, propType, Value) >= 0;
-                case ComparisonOperator.Less:
-                case ComparisonOperator.LessThan: return Compare(cell, propType, Value) < 0;
                 case ComparisonOperator.LessThanEqual:
                 case ComparisonOperator.LessOrEqual: return Compare(cell, propType, Value) <= 0;
                 default: return Compare(cell, propType, Value) == 0;
@@ -126,16 +122,16 @@ namespace Welririx.Core.Data
         }
     }
 
-    /// <summary>A group of conditions joined by inner, itself joined to its neighbours by outer.</summary>
+    /// <summary>A group of conditions joined by inner; the group joins the other conditions with
+    /// And, the only outer joiner the module uses.</summary>
     public class IDOpNestCollection : IDOperative
     {
         readonly DBOperativeCollection ops;
         readonly Concatinator inner;
-        public Concatinator Outer { get; }
 
         public IDOpNestCollection(DBOperativeCollection ops, Concatinator outer, Concatinator inner)
         {
-            this.ops = ops; Outer = outer; this.inner = inner;
+            this.ops = ops; this.inner = inner;
         }
 
         internal override bool Matches(Type type, DataRow row) => ops.Matches(type, row, inner);

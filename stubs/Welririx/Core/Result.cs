@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace Welririx.Core
 {
-    public enum ResultSeverity { Success, Information, Warning, Error }
+    public enum ResultSeverity { Success, Error }
 
     /// <summary>Outcome of an operation; a + b keeps the more severe and takes IsNoDataFound from b.</summary>
     public class Result
