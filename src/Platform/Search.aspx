@@ -1,3 +1,4 @@
+<%-- Stand-in for the platform's search page (code in stubs/Welririx/UI/SearchApplet.cs). --%>
 <%@ Page Language="C#" Inherits="Welririx.UI.Web.Controls.Page" %>
 <html><head><title>Search</title></head>
 <body><form id="form1" runat="server">

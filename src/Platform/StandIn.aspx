@@ -1,3 +1,4 @@
+<%-- Stand-in page for the other modules' screens (code in stubs/Welririx/StandIns/StandIns.cs). --%>
 <%@ Page Language="C#" Inherits="Welririx.UI.Web.Controls.Page" %>
 <html><head><title>Stand-in</title></head>
 <body><form id="form1" runat="server">

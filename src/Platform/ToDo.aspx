@@ -1,3 +1,4 @@
+<%-- Stand-in for the platform's to-do host (code in stubs/Welririx/UI/StartPage.cs). --%>
 <%@ Page Language="C#" Inherits="Welririx.UI.Web.ToDoPage" %>
 <html><head><title>To-do list</title></head>
 <body><form id="form1" runat="server">
