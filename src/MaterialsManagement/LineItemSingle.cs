@@ -119,10 +119,11 @@ namespace Welririx.Inventory.MaterialsManagement
 		private Result NotAllowed(string verb) =>
 			Result.Error(StatusNotAllowed, "Line " + LineItem + " is " + Status + " and cannot be " + verb + ".");
 
+		/// <summary>Saves the new status with its history row and keeps the requisition's status in step.</summary>
 		private Result ChangeStatus(RequisitionStatus status)
 		{
 			Status = status;
-			return Update() + WriteHistory();
+			return Update() + WriteHistory() + RecalculateRequisition();
 		}
 
 		/// <summary>Records the line's current status in the status history.</summary>

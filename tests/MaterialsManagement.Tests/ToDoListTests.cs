@@ -34,7 +34,10 @@ namespace MaterialsManagement.Tests
             Assert.Contains("2 line item(s) updated. You have no permission for these approval levels: IssueRequest - Issue 2",
                 string.Join(" ", page.Text.Split(new[] { ' ', '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries)));
             Assert.Equal(new[] { "5/1" }, Lines(page));
-            Assert.Equal(new[] { "Approved", "Approved" }, page.Viewer(2).Press("Line Items").Column("gLineItems", 8));
+            // Both lines of requisition 2 approved: the requisition is Approved too.
+            var viewer = page.Viewer(2);
+            Assert.Equal("Approved", viewer.Value("ebStatus"));
+            Assert.Equal(new[] { "Approved", "Approved" }, viewer.Press("Line Items").Column("gLineItems", 8));
         }
 
         [Fact]
