@@ -646,6 +646,18 @@ namespace Welririx.Inventory.MaterialsManagement
 								// user has not changed quantity, so leave it untouched
 								oLineItem.Quantity = dQuantityIssued;
 							}
+							else if (oLineItem.Part.PartNumber.Length > 0 && oLineItem.SupplierStockArea.StockArea.Length > 0)
+							{
+								// the quantity was entered in issue units: store it in stock units
+								// (a blank part or stock area is refused below; loading it here would
+								// bring back the one it had before)
+								string sUOS;
+								double dMultiplier;
+								result += this.GetUnitOfMeasureConversion(true, out sUOS, out dMultiplier);
+								oLineItem.Quantity = oLineItem.Quantity * dMultiplier;
+								// the box still holds issue units if this save is refused
+								m_UOM = "UnitOfIssue";
+							}
 						}
 						break;
 					case "TransferRequest":

@@ -119,6 +119,9 @@ namespace MaterialsManagement.Tests
             Assert.Equal("EA 100", Convert("BOLT-10", "MAIN", true));
             Assert.Equal("BOX 0.01", Convert("BOLT-10", "MAIN", false));
             Assert.Equal("BOX 12", Convert("GLOVE-L", "", false));
+            // After the call to issue units, a quantity of 3 boxes of 100 is saved as 300 in stock units.
+            var page = NewLine("alice").Set("ebPartNumber", "BOLT-10").Set("ebSupplierSA", "MAIN").Click("ebQuantity|GetUnitOfMeasureConversion||false");
+            Assert.Equal("300", page.Set("ebQuantity", "3").Press("Save").Rows("gLineItems").Single()[5]);
         }
     }
 }
