@@ -279,7 +279,7 @@ namespace Welririx.Inventory.MaterialsManagement
         {
             Result oResult = Result.Success;
 
-            if (parameters != null && parameters[0] is GridState)
+            if (parameters != null && parameters.Length > 0 && parameters[0] is GridState && ((GridState)parameters[0]).SelectedRows.Count > 0)
             {
                 GridState oGrid = (GridState)parameters[0];
 

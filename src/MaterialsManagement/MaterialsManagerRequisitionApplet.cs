@@ -275,7 +275,7 @@ namespace Welririx.Inventory.MaterialsManagement
         public Result WorkOrderPopupClosed(params object[] parameters)
         {
             Result theResult = Result.Success;
-            if (parameters != null && parameters.Length > 0 && parameters[0] is GridState)
+            if (parameters != null && parameters.Length > 0 && parameters[0] is GridState && ((GridState)parameters[0]).SelectedRows.Count > 0)
             {
                 GridState oGrid = (GridState)parameters[0];
                 string sWorkOrder = Converter.CastToString(oGrid.SelectedRows[0].Cells.GetByInternalColumnID("WorkOrderKey").Value);

@@ -11,7 +11,7 @@ namespace MaterialsManagement.Tests
         {
             var page = Site.SignIn("alice").Open("CreateRequisitionApplet")
                 .Click("ebRequestingSA|OnStockAreaPopup||").Click("gRows|Choose|2|4")
-                .Click("ebContact|ContactPopup||").Click("gRows|Choose|1|3")
+                .Click("ebContact|ContactPopup||").Press("Close").Click("ebContact|ContactPopup||").Click("gRows|Choose|1|3")
                 .Click("ebWorkOrder|OnPopupWorkOrder||").Click("gRows|Choose|0|1001")
                 .Click("ebGroupProject|OnPopupGroupProject||").Click("gRows|Choose|1|502")
                 .Click("ebServiceRequest|OnPopupServiceRequest||").Click("gRows|Choose|0|7001");
