@@ -71,6 +71,11 @@ namespace Welririx.Inventory.MaterialsManagement
             if (((TextBox)searchRange.Items[1]).Text.Length > 0)
             {
                 upperValue = DateTime.Parse(((TextBox)searchRange.Items[1]).Text);
+                // A date typed without a time takes in the whole of that day.
+                if (upperValue.TimeOfDay == TimeSpan.Zero)
+                {
+                    upperValue = upperValue.AddDays(1).AddTicks(-1);
+                }
             }
 
             theBOName = "Inventory.MaterialsManagement";
@@ -85,8 +90,7 @@ namespace Welririx.Inventory.MaterialsManagement
 
             if (upperValue != NullDefault.DateTimeDefault)
             {
-                // The upper bound is inclusive. A date typed without a time parses as midnight, so
-                // 5/3 excludes records added later on 5/3.
+                // The upper bound is inclusive, so 5/3 takes in records added at any time on 5/3.
                 theOperativeColl.Add(new IDOperativeByCommonID(theBOName, thePropertyName, ComparisonOperator.LessThanEqual, upperValue));
             }
 
@@ -223,7 +227,7 @@ namespace Welririx.Inventory.MaterialsManagement
         public Welririx.Core.Result WorkOrderPopupClosed(params object[] parameters)
         {
             Welririx.Core.Result theResult = Result.Success;
-            if (parameters != null && parameters.Length > 0 && parameters[0] is GridState)
+            if (parameters != null && parameters.Length > 0 && parameters[0] is GridState && ((GridState)parameters[0]).SelectedRows.Count > 0)
             {
                 GridState oGrid = (GridState)parameters[0];
                 // The field receives the WorkOrderKey cell of the first selected row.

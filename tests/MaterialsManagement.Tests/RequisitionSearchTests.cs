@@ -22,6 +22,9 @@ namespace MaterialsManagement.Tests
         {
             var page = Search().Set("srNeedFrom", "2026-12-15").Set("srNeedTo", "2026-12-18").Press("Search");
             Assert.Equal(new[] { "3", "5" }, Keys(page));
+            // A created date without a time takes in the whole day (requisition 3 was added at 10:30).
+            page = Search().Set("srCreatedTo", "2026-12-02").Press("Search");
+            Assert.Equal(new[] { "2", "3" }, Keys(page));
         }
 
         [Fact]
