@@ -987,6 +987,8 @@ namespace Welririx.Inventory.MaterialsManagement
 			String sConditionGlobalID;
 
 			ILineItemSingleCollection oReplenishmentCollection = CompList.GetById<ILineItemSingleCollection>(m_ReplenishmentCollection);
+			// Emptied before loading, as on Fulfillment, so earlier results do not remain in the grid.
+			oReplenishmentCollection.Clear();
 			string sStockArea =  GetControlValueContaining("ebStockArea").ToString();
 
 			int iRequisitionNum  = 0;
@@ -1178,7 +1180,7 @@ namespace Welririx.Inventory.MaterialsManagement
 			{
 				iWorkOrderNum = Converter.CastToInt(oControl);
 			}
-			oControl = GetControlValueContaining("ebRequisition");
+			oControl = GetControlValueContaining("ebRequisition4");
 			if(oControl != null)
 			{
 				iRequisitionNum = Converter.CastToInt(oControl);
