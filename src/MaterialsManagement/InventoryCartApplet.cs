@@ -117,12 +117,8 @@ namespace Welririx.Inventory.MaterialsManagement
                 result += stockInformationCollection.RemoveByKey(key);
             }
 
-            // The grid is refreshed only when every removal succeeded; after any failure it still
-            // shows the rows as they were.
-            if (result.IsSuccess)
-            {
-                gridState.Refresh(true);
-            }
+            // The grid is refreshed even when a removal failed, so it shows the rows that are left.
+            gridState.Refresh(true);
 
             return result;
         }
