@@ -377,13 +377,13 @@ namespace Welririx.Inventory.MaterialsManagement
 
             // Text that does not convert to an int becomes whatever CastToInt returns; the value
             // is passed to the lookup as its filter.
-            int sFilter = Converter.CastToInt(GetControlValueContaining("ebWorkOrder"));
+            int iFilter = Converter.CastToInt(GetControlValueContaining("ebWorkOrder"));
 
             oResult = CallChildApplet("Welririx.WorkManagement.WorkOrderLookupApplet",
                 new EventDelegate(this.BackFromWorkOrderPopup),
                 close,
                 false,
-                sFilter,
+                iFilter,
                 false);
             return oResult;
         }
@@ -428,13 +428,13 @@ namespace Welririx.Inventory.MaterialsManagement
                 close = (bool)obj;
             }
 
-            int sFilter = Converter.CastToInt(GetControlValueContaining("ebGroupProject"));
+            int iFilter = Converter.CastToInt(GetControlValueContaining("ebGroupProject"));
 
             oResult = CallChildApplet("Welririx.WorkManagement.GroupProjectLookupApplet",
                 new EventDelegate(this.BackFromGroupProjectPopup),
                 close,
                 false,
-                sFilter,
+                iFilter,
                 false);
             return oResult;
         }
@@ -469,13 +469,13 @@ namespace Welririx.Inventory.MaterialsManagement
             // Unlike the work order and project lookups, the close flag is always true here.
             Result oResult = Result.Success;
 
-            int sFilter = Converter.CastToInt(GetControlValueContaining("ebServiceRequest"));
+            int iFilter = Converter.CastToInt(GetControlValueContaining("ebServiceRequest"));
 
             oResult = CallChildApplet("Welririx.CRM.SRLookupApplet",
                 new EventDelegate(this.BackFromServiceRequestPopup),
                 true,       //CloseModalView
                 false,      //isCritical
-                sFilter,    //Filter
+                iFilter,    //Filter
                 false);     //isMultiSelectOn
             return oResult;
         }

@@ -626,7 +626,7 @@ namespace Welririx.Inventory.MaterialsManagement
 						if ((sItemType == "CatalogedPart") && (m_UOM == "UnitOfIssue"))
 						{
 							//we need to handle the UOI->UOS conversion here
-							double dQuantityIssued = 0.0;
+							double dOldQuantity = 0.0;
 							if (m_FromInfoviewer && m_EditLineItem)
 							{
 								// A fresh copy of the stored line is loaded so the issued and
@@ -637,14 +637,14 @@ namespace Welririx.Inventory.MaterialsManagement
 								result += oOldLine.Load();
 								oLineItem.QuantityIssued = oOldLine.QuantityIssued;
 								oLineItem.QuantityReserved = oOldLine.QuantityReserved;
-								dQuantityIssued = oOldLine.Quantity;
+								dOldQuantity = oOldLine.Quantity;
 							}
 							// A difference below 0.00001 counts as unchanged, which absorbs
 							// floating-point noise from the round trip through the form.
-							if (m_FromInfoviewer && m_EditLineItem && Math.Abs(oLineItem.Quantity - dQuantityIssued) < 0.00001)
+							if (m_FromInfoviewer && m_EditLineItem && Math.Abs(oLineItem.Quantity - dOldQuantity) < 0.00001)
 							{
 								// user has not changed quantity, so leave it untouched
-								oLineItem.Quantity = dQuantityIssued;
+								oLineItem.Quantity = dOldQuantity;
 							}
 							else if (oLineItem.Part.PartNumber.Length > 0 && oLineItem.SupplierStockArea.StockArea.Length > 0)
 							{

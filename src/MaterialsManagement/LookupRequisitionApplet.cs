@@ -150,8 +150,8 @@ namespace Welririx.Inventory.MaterialsManagement
             // The control that raised the event supplies the current value, and
             // OnStockAreaPopupClosed writes the choice back to whatever VContext.SourceID names at
             // that point.
-            string sclRecommendedUI = this.GetControlValueContaining(this.VContext.SourceID).ToString();
-            theResult += CallChildApplet("Welririx.Inventory.Setup.StockAreaPopupApplet", new EventDelegate(OnStockAreaPopupClosed), true, sclRecommendedUI);
+            string sStockArea = this.GetControlValueContaining(this.VContext.SourceID).ToString();
+            theResult += CallChildApplet("Welririx.Inventory.Setup.StockAreaPopupApplet", new EventDelegate(OnStockAreaPopupClosed), true, sStockArea);
 
             return theResult;
         }
@@ -162,8 +162,8 @@ namespace Welririx.Inventory.MaterialsManagement
             // Only a string result is written back; any other result leaves the control unchanged.
             if (parameters != null && parameters.Length > 0 && parameters[0] is string)
             {
-                string sclRecommendedUI = parameters[0].ToString();
-                theResult += this.SetControlValue(this.VContext.SourceID, sclRecommendedUI);
+                string sStockArea = parameters[0].ToString();
+                theResult += this.SetControlValue(this.VContext.SourceID, sStockArea);
             }
 
             return theResult;

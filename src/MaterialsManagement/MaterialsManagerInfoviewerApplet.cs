@@ -821,7 +821,7 @@ namespace Welririx.Inventory.MaterialsManagement
 		{
 			// Define variables
 			Result oResult = Result.Success;
-			DBOperativeCollection humanWildCardOp = new DBOperativeCollection();
+			DBOperativeCollection oList = new DBOperativeCollection();
 			String sSchemaName;
 			String sConditionGlobalID;
 			ILineItemSingleCollection oFulFillmentCollection = CompList.GetById<ILineItemSingleCollection>(m_FulFillmentCollection);
@@ -909,7 +909,7 @@ namespace Welririx.Inventory.MaterialsManagement
 			// both mean any requisition.
 			if (iRequisitionNum>1)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iRequisitionNum));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iRequisitionNum));
 			}
 
 			// need date is after start date
@@ -918,24 +918,24 @@ namespace Welririx.Inventory.MaterialsManagement
 			{
 				// The start date is exclusive and the end date inclusive. For a range of 1 to 5, a
 				// need date of 1 is excluded and 5 is included.
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Greater,dStartDate));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Greater,dStartDate));
 			}
 
 			// need date is before end date
 			if(dEndDate != NullDefault.DateTimeDefault)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.LessOrEqual,dEndDate));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.LessOrEqual,dEndDate));
 			}
 
 			// is of requestType
 			sConditionGlobalID = "LineItemSingle.RequestType";
 			if(sRequestType != "All")
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sRequestType));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sRequestType));
 			}
 			// Lines with request type "P" are always excluded from Fulfillment. When a type is
 			// chosen, this is ANDed with the Equals condition.
-			humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"P"));
+			oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"P"));
 
 			sConditionGlobalID = "LineItemSingle.Status";
 			// "All" expands to an OR group of the seven fulfillment statuses, nested so the group
@@ -950,20 +950,20 @@ namespace Welririx.Inventory.MaterialsManagement
 				statusOpCollection.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,"P"));
 				statusOpCollection.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,"U"));
 				statusOpCollection.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,"T"));
-				humanWildCardOp.Add(new IDOpNestCollection(statusOpCollection,Concatinator.And,Concatinator.Or));
+				oList.Add(new IDOpNestCollection(statusOpCollection,Concatinator.And,Concatinator.Or));
 			}
 			else
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStatus));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStatus));
 			}
 
 			// with the search area
 			sConditionGlobalID = "LineItemSingle.SupplierStockArea.StockArea";
 			// Fulfillment matches the area that supplies the line. Replenishment instead matches
 			// the requisition's requesting area.
-			humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStockArea));
+			oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStockArea));
 
-			oResult += oFulFillmentCollection.Load(humanWildCardOp);
+			oResult += oFulFillmentCollection.Load(oList);
 
 			GridState gridState = (GridState)GetControlValueContaining("gFulfillment");
 			if (gridState != null)
@@ -982,7 +982,7 @@ namespace Welririx.Inventory.MaterialsManagement
 		{
 			// Define variables
 			Result oResult = Result.Success;
-			DBOperativeCollection humanWildCardOp = new DBOperativeCollection();
+			DBOperativeCollection oList = new DBOperativeCollection();
 			String sSchemaName;
 			String sConditionGlobalID;
 
@@ -1082,54 +1082,54 @@ namespace Welririx.Inventory.MaterialsManagement
 			sConditionGlobalID = "LineItemSingle.Requisition.RequisitionKey";
 			if (iRequisitionNum>1)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iRequisitionNum));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iRequisitionNum));
 			}
 
 			// need date is after start date
 			sConditionGlobalID = "LineItemSingle.NeedDate";
 			if(dStartDate != NullDefault.DateTimeDefault)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Greater,dStartDate));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Greater,dStartDate));
 			}
 
 			// need date is before end date
 			if(dEndDate != NullDefault.DateTimeDefault)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.LessOrEqual,dEndDate));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.LessOrEqual,dEndDate));
 			}
 
 			// is of requestType
 			sConditionGlobalID = "LineItemSingle.RequestType";
 			if(sRequestType != "All")
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sRequestType));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sRequestType));
 			}
 			// Replenishment always excludes request type "I", the mirror image of Fulfillment
 			// excluding "P".
-			humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"I"));
+			oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"I"));
 
 			sConditionGlobalID = "LineItemSingle.Status";
 			if(sStatus == "All")
 			{
 				// Here "All" is expressed as exclusions rather than a list. Every status except D,
 				// C, M and N is shown.
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"D"));
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"C"));
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"M"));
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"N"));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"D"));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"C"));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"M"));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.NotEquals,"N"));
 			}
 			else
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStatus));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStatus));
 			}
 
 			// with the search area
 			sConditionGlobalID = "LineItemSingle.Requisition.RequestingStockArea.StockArea";
 			// Filters by the area that raised the requisition, not the supplying area used on the
 			// Fulfillment tab.
-			humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStockArea));
+			oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStockArea));
 
-			oResult += oReplenishmentCollection.Load(humanWildCardOp);
+			oResult += oReplenishmentCollection.Load(oList);
 
 			GridState gridState = (GridState)GetControlValueContaining("gReplenishment");
 			if (gridState != null)
@@ -1151,7 +1151,7 @@ namespace Welririx.Inventory.MaterialsManagement
 
 			DataTable gridTable = new DataTable();
 
-			DBOperativeCollection humanWildCardOp = new DBOperativeCollection();
+			DBOperativeCollection oList = new DBOperativeCollection();
 			String sSchemaName;
 			String sConditionGlobalID;
 			// A new collection is created for every search, so no earlier pick lists carry over.
@@ -1191,39 +1191,39 @@ namespace Welririx.Inventory.MaterialsManagement
 
 			// we want to find any pickList in this StockArea:
 			sConditionGlobalID = "PickList.StockArea.StockArea";
-			humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStockArea));
+			oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,sStockArea));
 
 			// with pickList number 
 			sConditionGlobalID = "PickList.PickListKey";
 			// As with requisitions, 0 (empty) and 1 add no pick list filter.
 			if (iPickListNum > 1)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iPickListNum));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iPickListNum));
 			}
 
 			// with description
 			sConditionGlobalID = "PickList.Description";
 			if(sPickListDescription.Length>0)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Like,sPickListDescription));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Like,sPickListDescription));
 			}
 
 			// with workOrder
 			sConditionGlobalID = "PickList.WorkOrder.WorkOrderNumber";
 			if(iWorkOrderNum > 1)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iWorkOrderNum));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iWorkOrderNum));
 			}
 			
 			// with requisition
 			sConditionGlobalID = "PickList.Requisition.RequisitionKey";
 			if(iRequisitionNum > 1)
 			{
-				humanWildCardOp.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iRequisitionNum));
+				oList.Add(new IDOperativeByCommonID(sSchemaName,sConditionGlobalID,ComparisonOperator.Equals,iRequisitionNum));
 			}
 
 			// Load pick lists
-			oResult += oPickList.Load(humanWildCardOp);
+			oResult += oPickList.Load(oList);
 
 			// set columns
 			gridTable.Columns.Add("gcPickList",Type.GetType("System.Int32"));
@@ -1320,13 +1320,13 @@ namespace Welririx.Inventory.MaterialsManagement
 		{
 			Result oResult = Result.Success;
             
-			IPartCatalog temp = (IPartCatalog)NewComponent("Welririx.Inventory.PartCatalog");
-			temp.PartNumber = sPartNumber;
-			oResult += temp.Load();
+			IPartCatalog oPart = (IPartCatalog)NewComponent("Welririx.Inventory.PartCatalog");
+			oPart.PartNumber = sPartNumber;
+			oResult += oPart.Load();
 			// The catalog opens only when a part with that number was actually found.
 			if(oResult.IsSuccess && !oResult.IsNoDataFound)
 			{
-				oResult += CallChildApplet("Welririx.Inventory.PartCatalogApplet.CatalogInfoViewerApplet",null,temp.PartKey);
+				oResult += CallChildApplet("Welririx.Inventory.PartCatalogApplet.CatalogInfoViewerApplet",null,oPart.PartKey);
 			}
 
 			return oResult;

@@ -86,7 +86,7 @@ namespace Welririx.Inventory.MaterialsManagement
         /// </summary>
         public Result UpdateToDoListGrid(string sGridId, GridState oGridState, IAccessUser oUser, StringDictionary oParameters)
         {
-            Result e = Result.Success;
+            Result myResult = Result.Success;
 
             // GetStateValue returning null here would throw; it relies on InitializeToDoListGrid
             // having saved the value first.
@@ -104,17 +104,17 @@ namespace Welririx.Inventory.MaterialsManagement
             if (myLineItemSingle != null)
             {
                 // Load the employee's pending approvals
-                e = e +
+                myResult = myResult +
                     myLineItemSingle.LoadPendingApprovalsDataTable(((IEmployeeBase)oUser.Employee).EmployeeID,
                     ref myDataTable);
             }
 
             // As on first load, rows are added only when the load reported success.
-            if (e.IsSuccess)
+            if (myResult.IsSuccess)
                 // Add all this stuff to the Datagrid
                 oGridState.AddData(myDataTable);
 
-            return e;
+            return myResult;
         }
 
 

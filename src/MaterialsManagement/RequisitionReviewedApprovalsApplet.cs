@@ -87,7 +87,7 @@ namespace Welririx.Inventory.MaterialsManagement
         /// </summary>
         public Result UpdateToDoListGrid(string sGridId, GridState oGridState, IAccessUser oUser, StringDictionary oParameters)
         {
-            Result e = Result.Success;
+            Result myResult = Result.Success;
 
             // This throws if InitializeToDoListGrid has not saved the employee ID first.
             string myEmployeeID = GetStateValue("_EmployeeID").ToString();
@@ -104,17 +104,17 @@ namespace Welririx.Inventory.MaterialsManagement
             if (myLineItemSingle != null)
             {
                 // Load the employee's reviewed approvals
-                e = e +
+                myResult = myResult +
                     myLineItemSingle.LoadReviewedApprovalsDataTable(((IEmployeeBase)oUser.Employee).EmployeeID,
                     ref myDataTable);
             }
 
             // Rows are added to the grid state only when the load succeeded.
-            if (e.IsSuccess)
+            if (myResult.IsSuccess)
                 // Add all this stuff to the Datagrid
                 oGridState.AddData(myDataTable);
 
-            return e;
+            return myResult;
         }
 
 
