@@ -1276,7 +1276,7 @@ namespace Welririx.Inventory.MaterialsManagement
 			}
 			result = base.CallChildApplet ("Welririx.Inventory.VendorPartCatalog.VendorLookupPopupApplet", 
 				new Welririx.UI.Web.Events.EventDelegate(OnReturnFromVendorCatalogPopup), 
-				(int)oComp.SuggestedVendor.VendorKey, sVendorPartNumber);
+				oComp.SuggestedVendor.VendorKey, sVendorPartNumber);
 			return result;
 		}
 		//-------------------------------------------------------------------------------------------

@@ -7,7 +7,6 @@ using Welririx.Inventory;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using TextBox = System.Web.UI.WebControls.TextBox;
 
 namespace Welririx.Inventory.MaterialsManagement
 {
@@ -59,18 +58,17 @@ namespace Welririx.Inventory.MaterialsManagement
             DateTime lowerValue = NullDefault.DateTimeDefault;
             DateTime upperValue = NullDefault.DateTimeDefault;
 
-            // Items[0] holds the lower bound and Items[1] the upper; both must be TextBox controls
-            // for these casts.
+            // Items[0] holds the lower bound and Items[1] the upper.
             SearchRange searchRange = (SearchRange)this.GetControlValueContaining("srCreated");
 
-            if (((TextBox)searchRange.Items[0]).Text.Length > 0)
+            if (searchRange.Items[0].Text.Length > 0)
             {
-                lowerValue = DateTime.Parse(((TextBox)searchRange.Items[0]).Text);
+                lowerValue = DateTime.Parse(searchRange.Items[0].Text);
             }
 
-            if (((TextBox)searchRange.Items[1]).Text.Length > 0)
+            if (searchRange.Items[1].Text.Length > 0)
             {
-                upperValue = DateTime.Parse(((TextBox)searchRange.Items[1]).Text);
+                upperValue = DateTime.Parse(searchRange.Items[1].Text);
                 // A date typed without a time takes in the whole of that day.
                 if (upperValue.TimeOfDay == TimeSpan.Zero)
                 {
@@ -101,14 +99,14 @@ namespace Welririx.Inventory.MaterialsManagement
 
             searchRange = (SearchRange)this.GetControlValueContaining("srNeed");
 
-            if (((TextBox)searchRange.Items[0]).Text.Length > 0)
+            if (searchRange.Items[0].Text.Length > 0)
             {
-                lowerValue = DateTime.Parse(((TextBox)searchRange.Items[0]).Text);
+                lowerValue = DateTime.Parse(searchRange.Items[0].Text);
             }
 
-            if (((TextBox)searchRange.Items[1]).Text.Length > 0)
+            if (searchRange.Items[1].Text.Length > 0)
             {
-                upperValue = DateTime.Parse(((TextBox)searchRange.Items[1]).Text);
+                upperValue = DateTime.Parse(searchRange.Items[1].Text);
             }
 
             theBOName = "Inventory.MaterialsManagement";

@@ -95,8 +95,8 @@ namespace Welririx.Inventory.MaterialsManagement
 
                 Welririx.UI.Web.Controls.EditBox _ebStockArea = (Welririx.UI.Web.Controls.EditBox)FindControl("ebStockArea");
                 _ebStockArea.Text = m_StockAreaID;
-                _ebStockArea = (Welririx.UI.Web.Controls.EditBox)FindControl("ebEmployee");
-                _ebStockArea.Text = ((Welririx.Resources.IEmployeeBase)((Welririx.Core.AccessControl.IAccessUserBase)CurrentUser).Employee).EmployeeID;
+                Welririx.UI.Web.Controls.EditBox _ebEmployee = (Welririx.UI.Web.Controls.EditBox)FindControl("ebEmployee");
+                _ebEmployee.Text = CurrentUser.Employee.EmployeeID;
 
                 //Create the new datatable for data view
                 DataTable PickListTable = new DataTable();

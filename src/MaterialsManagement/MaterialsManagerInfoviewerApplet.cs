@@ -13,7 +13,6 @@ using Welririx.WorkManagement;
 using System.Collections.Generic;
 using System.Linq;
 using Label = Welririx.UI.Web.Controls.Label;
-using TextBox = System.Web.UI.WebControls.TextBox;
 
 namespace Welririx.Inventory.MaterialsManagement
 {
@@ -848,13 +847,13 @@ namespace Welririx.Inventory.MaterialsManagement
 				SearchRange needByCtrl = (SearchRange)oControl;
 				// Items[0] and Items[1] are the from and to boxes of the range. Non-empty text
 				// must parse as a date, or DateTime.Parse throws.
-				if(((TextBox)needByCtrl.Items[0]).Text.Length>0)
+				if(needByCtrl.Items[0].Text.Length>0)
 				{
-					dStartDate = DateTime.Parse(((TextBox)needByCtrl.Items[0]).Text.ToString());
+					dStartDate = DateTime.Parse(needByCtrl.Items[0].Text);
 				}
-				if(((TextBox)needByCtrl.Items[1]).Text.Length>0)
+				if(needByCtrl.Items[1].Text.Length>0)
 				{
-					dEndDate = DateTime.Parse(((TextBox)needByCtrl.Items[1]).Text.ToString());
+					dEndDate = DateTime.Parse(needByCtrl.Items[1].Text);
 				}
 			}
 			
@@ -1007,13 +1006,13 @@ namespace Welririx.Inventory.MaterialsManagement
 			if(oControl != null)
 			{
 				SearchRange needByCtrl = (SearchRange)oControl;
-				if(((TextBox)needByCtrl.Items[0]).Text.Length>0)
+				if(needByCtrl.Items[0].Text.Length>0)
 				{
-					dStartDate = DateTime.Parse(((TextBox)needByCtrl.Items[0]).Text.ToString());
+					dStartDate = DateTime.Parse(needByCtrl.Items[0].Text);
 				}
-				if(((TextBox)needByCtrl.Items[1]).Text.Length>0)
+				if(needByCtrl.Items[1].Text.Length>0)
 				{
-					dEndDate = DateTime.Parse(((TextBox)needByCtrl.Items[1]).Text.ToString());
+					dEndDate = DateTime.Parse(needByCtrl.Items[1].Text);
 				}
 			}
 			

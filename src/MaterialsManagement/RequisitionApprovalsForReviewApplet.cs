@@ -33,12 +33,11 @@ namespace Welririx.Inventory.MaterialsManagement
         {
             Result result = Result.Success;
 
-            Grid myGrid = oGrid;
-            myGrid.Columns.Clear(); 
+            oGrid.Columns.Clear(); 
 
             // Column setup failures are carried in result, so a failed label load also stops the
             // data from being added below.
-            result = SetupGridColumns(myGrid);
+            result = SetupGridColumns(oGrid);
 
             DataTable dtData = null;
             // If the component cannot be created, dtData stays null, but result is still success
@@ -54,7 +53,7 @@ namespace Welririx.Inventory.MaterialsManagement
             }
             if (result.IsSuccess)
             {
-                myGrid.AddData(dtData);
+                oGrid.AddData(dtData);
             }
             return result;
         }
@@ -268,10 +267,10 @@ namespace Welririx.Inventory.MaterialsManagement
                     ILineItemSingle oLineItemSingle = (ILineItemSingle)NewComponent("Welririx.Inventory.MaterialsManagement.LineItemSingle");
                     if (oLineItemSingle != null)
                     {
-                        ((ILineItemSingleBase)oLineItemSingle).LineItemSingleKey = Converter.CastToInt(row.Cells[0].Value);
+                        oLineItemSingle.LineItemSingleKey = Converter.CastToInt(row.Cells[0].Value);
                         // Each row is assigned to oResult rather than appended, so earlier
                         // successes do not hide a failure in the current row.
-                        oResult = ((IComponent)oLineItemSingle).LoadByKey();
+                        oResult = oLineItemSingle.LoadByKey();
                         // A line item that is no longer on file is skipped silently, and is
                         // neither counted nor reported.
                         if (oResult.IsSuccess && !oResult.IsNoDataFound)
@@ -334,9 +333,9 @@ namespace Welririx.Inventory.MaterialsManagement
                     ILineItemSingle oLineItemSingle = (ILineItemSingle)NewComponent("Welririx.Inventory.MaterialsManagement.LineItemSingle");
                     if (oLineItemSingle != null)
                     {
-                        ((ILineItemSingleBase)oLineItemSingle).LineItemSingleKey = Converter.CastToInt(row.Cells[0].Value);
+                        oLineItemSingle.LineItemSingleKey = Converter.CastToInt(row.Cells[0].Value);
                         // As in ApproveApproval, the result is reset for each row before the load.
-                        oResult = ((IComponent)oLineItemSingle).LoadByKey();
+                        oResult = oLineItemSingle.LoadByKey();
                         if (oResult.IsSuccess && !oResult.IsNoDataFound)
                         {
                             oResult += GetReqApprovalData(row, out sApprovalType, out sApprovalLevel, 
@@ -394,7 +393,7 @@ namespace Welririx.Inventory.MaterialsManagement
                 else if (cell.Column.ID.Contains("gcApprovalLevel"))
                 { sLevel = Converter.CastToString(cell.Value); }
             }
-            ((IReqApprovalLevelBase)oReqApprovalLevel).Name = sLevel;
+            oReqApprovalLevel.Name = sLevel;
             oResult = oReqApprovalLevel.LoadByID();
 
             return oResult;

@@ -30,14 +30,13 @@ namespace Welririx.Inventory.MaterialsManagement
             Result myResult = Result.Success;
 
             // Store the user's employee ID
-            base.SaveStateValue("_EmployeeID", ((IEmployeeBase)oUser.Employee).EmployeeID);
+            base.SaveStateValue("_EmployeeID", oUser.Employee.EmployeeID);
 
             // Setup the grid columns and max cell lengths
-            Grid myGrid = oGrid;
             // Clearing first keeps columns from doubling up when the grid is initialized more than
             // once.
-            myGrid.Columns.Clear();
-            myResult = this.SetupGridColumns(myGrid);
+            oGrid.Columns.Clear();
+            myResult = this.SetupGridColumns(oGrid);
 
             //Object
             ILineItemSingle myLineItemSingle;
@@ -53,7 +52,7 @@ namespace Welririx.Inventory.MaterialsManagement
             {
                 // Load the employee's pending approvals
                 myResult = myResult +
-                    myLineItemSingle.LoadPendingApprovalsDataTable(((IEmployeeBase)oUser.Employee).EmployeeID,
+                    myLineItemSingle.LoadPendingApprovalsDataTable(oUser.Employee.EmployeeID,
                     ref myDataTable);
             }
 
@@ -62,7 +61,7 @@ namespace Welririx.Inventory.MaterialsManagement
             // keeps a failed load from pushing rows into the grid.
             if (myResult.IsSuccess)
                 // Add all this stuff to the Datagrid
-                myGrid.AddData(myDataTable);
+                oGrid.AddData(myDataTable);
 
             return myResult;
         }
@@ -105,7 +104,7 @@ namespace Welririx.Inventory.MaterialsManagement
             {
                 // Load the employee's pending approvals
                 myResult = myResult +
-                    myLineItemSingle.LoadPendingApprovalsDataTable(((IEmployeeBase)oUser.Employee).EmployeeID,
+                    myLineItemSingle.LoadPendingApprovalsDataTable(oUser.Employee.EmployeeID,
                     ref myDataTable);
             }
 

@@ -31,14 +31,13 @@ namespace Welririx.Inventory.MaterialsManagement
             Result myResult = Result.Success;
 
             // Store the user's employee ID
-            base.SaveStateValue("_EmployeeID", ((IEmployeeBase)oUser.Employee).EmployeeID);
+            base.SaveStateValue("_EmployeeID", oUser.Employee.EmployeeID);
 
             // Setup the grid columns and max cell lengths
-            Grid myGrid = oGrid;
             // Clearing first keeps columns from doubling up when the grid is initialized more than
             // once.
-            myGrid.Columns.Clear();
-            myResult = this.SetupGridColumns(myGrid);
+            oGrid.Columns.Clear();
+            myResult = this.SetupGridColumns(oGrid);
 
             //Object
             ILineItemSingle myLineItemSingle;
@@ -54,7 +53,7 @@ namespace Welririx.Inventory.MaterialsManagement
             {
                 // Load the employee's reviewed approvals
                 myResult = myResult +
-                    myLineItemSingle.LoadReviewedApprovalsDataTable(((IEmployeeBase)oUser.Employee).EmployeeID,
+                    myLineItemSingle.LoadReviewedApprovalsDataTable(oUser.Employee.EmployeeID,
                     ref myDataTable);
             }
 
@@ -63,7 +62,7 @@ namespace Welririx.Inventory.MaterialsManagement
             // after a successful load.
             if (myResult.IsSuccess)
                 // Add all this stuff to the Datagrid
-                myGrid.AddData(myDataTable);
+                oGrid.AddData(myDataTable);
 
             return myResult;
         }
@@ -105,7 +104,7 @@ namespace Welririx.Inventory.MaterialsManagement
             {
                 // Load the employee's reviewed approvals
                 myResult = myResult +
-                    myLineItemSingle.LoadReviewedApprovalsDataTable(((IEmployeeBase)oUser.Employee).EmployeeID,
+                    myLineItemSingle.LoadReviewedApprovalsDataTable(oUser.Employee.EmployeeID,
                     ref myDataTable);
             }
 
