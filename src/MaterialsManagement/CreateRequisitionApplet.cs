@@ -153,7 +153,7 @@ namespace Welririx.Inventory.MaterialsManagement
                         {
                             oResult += base.SetViewPage(this.PagePath + "/FinishCreateRequisition.aspx");
                         }
-                        else if (oResult.Code == 8977999) //if Approver is not valid.
+                        else if (oResult.Code == Requisition.NoApprover) //if Approver is not valid.
                         {
                             oResult = SetValidationMessage("ebRequestingSA", oResult.Description);
                         }

@@ -120,7 +120,7 @@ namespace Welririx.Inventory.MaterialsManagement
 		{
 			Result r = Result.Success;
 
-			//Step 1 check if the current user has any access beyond base requisitioner (34335 - REQUEST ONLY)
+			//Check if the current user has any access beyond base requisitioner (34335 - REQUEST ONLY)
 
 			if(!CurrentUser.HasAccess(34335) && !CurrentUser.HasAccess(34334) && !CurrentUser.HasAccess(34333))
 			{
@@ -239,7 +239,7 @@ namespace Welririx.Inventory.MaterialsManagement
 			r += ReqMgr.ValidateLineItems(out bValid);
 			// This result code is shown as a validation message on the stock area box and replaces
 			// the accumulated result.
-			if (r.Code == 8977999L)
+			if (r.Code == Requisition.NoApprover)
 			{
 				r = this.SetValidationMessage(GetDecoratedName("ebStockArea"), r.Description);
 			}
